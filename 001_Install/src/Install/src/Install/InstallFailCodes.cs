@@ -1,0 +1,37 @@
+namespace Install
+{
+    public enum InstallFailCodes
+    {
+        AccessDenied = 1,
+        RegisterRebootFail = 2,
+        RegisterRebootSuccess = 3,
+        DowngradeFail = 4,
+        SetPackageFail = 5,
+        SetDigitalIOFail = 6,
+        CannotFindPackage = 7,
+        UnzipPackageInfFail = 8,
+        ErrorValidatingPackage = 9,
+        InvalidPackageInfo = 10,
+        InvalidPackageType = 11,
+        CannotDowngradeInstaller = 12,
+        RequiresNewerInstaller = 13,
+        FirmwareVersionAlreadyExists = 14,
+        StartupIsRunning = 15,
+        UnzipFail = 16,
+        RegisterInstallerFail = 17,
+        NoMasterConfigSpecified = 18,
+        CannotFindMasterConfig = 19,
+        FailToCopyMasterConfig = 20,
+        NoUserConfigTemplateSpecified = 21,
+        CannotFindUserConfigTemplate = 22,
+        CannotFindUserConfig = 23,
+        ErrorCopyingUserConfig = 24,
+        ErrorCopyingBackups = 25,
+        ErrorWritingHKLM = 26,
+        ErrorFlushingHKLM = 27,
+        UpgradeTimeout = 28,
+        XMLError = 29,
+        CannotDowngradeHelp = 30,
+        RequiresPriorHelpUpgrade = 31,
+    }
+}
