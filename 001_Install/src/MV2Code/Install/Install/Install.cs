@@ -10,40 +10,6 @@ using System.Xml;
 using CYMENEX.Packages;
 
 namespace Install {
-	enum InstallFailCodes {
-		AccessDenied = 1,
-		RegisterRebootFail,
-		RegisterRebootSuccess,
-		DowngradeFail,
-		SetPackageFail,
-		SetDigitalIOFail,
-		CannotFindPackage,
-		UnzipPackageInfFail,
-		ErrorValidatingPackage,
-		InvalidPackageInfo,
-		InvalidPackageType,
-		CannotDowngradeInstaller,
-		RequiresNewerInstaller,
-		FirmwareVersionAlreadyExists,
-		StartupIsRunning,
-		UnzipFail,
-		RegisterInstallerFail,
-		NoMasterConfigSpecified,
-		CannotFindMasterConfig,
-		FailToCopyMasterConfig,
-		NoUserConfigTemplateSpecified,
-		CannotFindUserConfigTemplate,
-		CannotFindUserConfig,
-		ErrorCopyingUserConfig,
-		ErrorCopyingBackups,
-		ErrorWritingHKLM,
-		ErrorFlushingHKLM,
-		UpgradeTimeout,
-		XMLError,
-		CannotDowngradeHelp,
-		RequiresPriorHelpUpgrade
-	}
-
 	class InstallProgram {
 		private const string APP_NAME = "Installer";
 		private const string REG_CYMENEX = "Software\\CYMENEX";
@@ -196,7 +162,7 @@ namespace Install {
 				}
 			}
 			else if ( !bIsSilentReboot ) {
-				StateMap.SetState( APP_NAME, rootPath, ( bSuccess ? StateMapStates.InstallActionComplete : StateMapStates.InstallActionFailed ) );
+				StateMap.SetState( APP_NAME, rootPath, ( bSuccess ? StateMapStates.InstallActionSucceeded : StateMapStates.InstallActionFailed ) );
 
 				if ( !Directory.Exists( "\\Temp" ) ) {
 					Directory.CreateDirectory( "\\Temp" );
@@ -408,7 +374,7 @@ namespace Install {
 			try {
 				using ( ZipFile zip = new ZipFile( packagePath ) ) {
 					zip.ExtractProgress += new EventHandler<ExtractProgressEventArgs>( zip_ExtractProgress );
-					zip.ExtractAll( "\\FFSDISK", true );
+					zip.ExtractAll( "\\FFSDISK", ExtractExistingFileAction.OverwriteSilently );
 				}
 			}
 			catch ( Exception e ) {
@@ -613,7 +579,7 @@ namespace Install {
 			StateMap.SetState( APP_NAME, rootPath, StateMapStates.InstallActionUnzipping );
 			try {
 				using ( ZipFile zip = new ZipFile( packagePath ) ) {
-					zip.ExtractAll( rootPath + "\\webroot\\pages\\help", true );
+					zip.ExtractAll( rootPath + "\\webroot\\pages\\help", ExtractExistingFileAction.OverwriteSilently );
 				}
 			}
 			catch ( Exception e ) {
@@ -635,7 +601,7 @@ namespace Install {
 		}
 
 		private static void zip_ExtractProgress( object sender, ExtractProgressEventArgs e ) {
-			if ( e.EventType != (Ionic.Zip.ZipProgressEventType) 14 )
+			if ( e.EventType != Ionic.Zip.ZipProgressEventType.Extracting_BeforeExtractEntry )
 				return;
 
 			String fileName = Path.GetFileName(  e.CurrentEntry.FileName );
@@ -674,7 +640,7 @@ namespace Install {
 			try {
 				GC.Collect();
 				using ( ZipFile zip = new ZipFile( packagePath ) ) {
-					zip.Extract( "package.inf", ( ( System.IO.Directory.Exists( "\\SDCard" ) ? "\\SDCard\\Temp" : "\\FFSDisk\\Temp" ) ), true );
+					zip[ "package.inf" ].Extract( ( ( System.IO.Directory.Exists( "\\SDCard" ) ? "\\SDCard\\Temp" : "\\FFSDisk\\Temp" ) ), ExtractExistingFileAction.OverwriteSilently );
 				}
 			}
 			catch ( Exception e ) {
@@ -905,7 +871,7 @@ namespace Install {
 						System.IO.File.Move( infPath, oldInfPath );
 					}
 					using ( ZipFile zip = new ZipFile( helpPackages[ 0 ] ) ) {
-						zip.ExtractAll( helpFolder, true );
+						zip.ExtractAll( helpFolder, ExtractExistingFileAction.OverwriteSilently );
 					}
 					System.IO.File.Delete( helpPackages[ 0 ] );
 

@@ -41,4 +41,25 @@ namespace CYMENEX.mv2State{
 		FirstORKState = 240
 	}
 
+	static class StateMap
+	{
+		// Stores the unit's new state and logs it. An install can't be started while the unit is in use.
+		public static bool SetState( string appName, string rootPath, StateMapStates state )
+		{
+			StateMapStates current = MV2SharedData.State;
+			bool isInstall = ( state >= StateMapStates.FirstLaunchInstallerState && state <= StateMapStates.LastLaunchInstallerState ) || state == StateMapStates.InstallActionStarting;
+			if ( isInstall && current >= StateMapStates.FirstInUseState && current <= StateMapStates.LastInUseState )
+			{
+				return false;
+			}
+			MV2SharedData.State = state;
+			StateLog.WriteToLog( rootPath, string.Format( "{0}: {1}", appName, state ) );
+			return true;
+		}
+
+		public static StateMapStates GetState()
+		{
+			return MV2SharedData.State;
+		}
+	}
 }
