@@ -6,6 +6,7 @@ using System.Threading;
 
 using CYMENEX.NTP;
 using CYMENEX.mv2State;
+using CYMENEX.mv2System;
 
 namespace NTPDateTime
 {
@@ -30,6 +31,12 @@ namespace NTPDateTime
       else
       {
         SYSTEM_SETTINGS_PATH = "\\FFSDisk\\Firmware\\System.cfg.xml";
+      }
+
+      SystemSettings systemSettings = new SystemSettings(SYSTEM_SETTINGS_PATH);
+      if (systemSettings.Open())
+      {
+        _rootPath = systemSettings.GetValue("rootpath", "");
       }
       
       _client = new UdpClient();
