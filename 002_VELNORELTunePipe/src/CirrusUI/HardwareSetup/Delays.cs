@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Xml.Linq;
-using CYMENEX.cuOptions.cuOptions;
+using static CYMENEX.cuOptions.cuOptions;
 
 namespace HardwareSetup
 {
