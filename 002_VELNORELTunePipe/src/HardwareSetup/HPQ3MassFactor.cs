@@ -9,16 +9,18 @@ using System.Text.RegularExpressions;
 
 namespace HardwareSetup
 {
+    public enum MassFactorModeEnum { Add, Edit }
+
     public partial class HPQ3MassFactor : ChildWindow
     {
-        private int m_nMode;
+        private MassFactorModeEnum m_nMode;
         private int m_nMass = 1;
         private float m_fFactor = 0.5f;
 
         public HPQ3MassFactor()
         {
             InitializeComponent();
-            if (m_nMode == 1)
+            if (m_nMode == MassFactorModeEnum.Edit)
             {
                 txtMass.IsEnabled = false; ;
             }
@@ -74,12 +76,12 @@ namespace HardwareSetup
                 txtFactor.Text = Convert.ToString(m_fFactor);
             }
         }
-        public int Mode
+        public MassFactorModeEnum Mode
         {
             get { return m_nMode; }
             set {
                 m_nMode = value; 
-                txtMass.IsEnabled = (m_nMode == 0);
+                txtMass.IsEnabled = (m_nMode == MassFactorModeEnum.Add);
             }
         }
 

@@ -325,7 +325,7 @@ namespace HardwareSetup
                 // Get Existing Node
                 XElement myNode = null;
 
-                if (m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)CYMENEX.cuOptions.cuOptions.AuxIOUse.AUXIO_RVC)) != 0)
+                if (m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)CYMENEX.cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_RVC)) != 0)
                 {
                     if (m_ConfigXMLDoc.Descendants("digitalio").Count() > 0)
                     {
@@ -574,9 +574,9 @@ namespace HardwareSetup
                         cmboFrequency.Visibility = Visibility.Visible;
                         lblFrequency.Visibility = Visibility.Visible;
                         if (m_General[0].MainsFreq == 50)
-                            cmboFrequency.SelectedIndex = (int)cuOptions.cuOptions.MainsFrequency.frequency_50Hz;
+                            cmboFrequency.SelectedIndex = (int)cuOptions.cuOptions.MainsFrequency.HZ50;
                         else if(m_General[0].MainsFreq == 60)
-                            cmboFrequency.SelectedIndex = (int)cuOptions.cuOptions.MainsFrequency.frequency_60Hz;
+                            cmboFrequency.SelectedIndex = (int)cuOptions.cuOptions.MainsFrequency.HZ60;
                         cmboFrequency.SelectionChanged += new SelectionChangedEventHandler(cmboFrequency_SelectionChanged);
                     }
 
@@ -748,12 +748,12 @@ namespace HardwareSetup
                 m_MasterConfig[0].SensorType = cuOptions.cuOptions.GetSensorText(cuOptions.cuOptions.Sensor.SENSOR_EXPERIMENTAL);
 
                 UpdateAuxIOUsage();
-                if (nCUU == (int)cuOptions.cuOptions.CUUse.CONTROLUNIT_SENSING)
+                if (nCUU == (int)cuOptions.cuOptions.CUUse.CUUSE_ATMOSMINILAB)
                 {
                     for (int nIndex = 0; nIndex < this.lstTotalPressure.Items.Count; nIndex++)
                     {
                         TotalPressure ctrl = (TotalPressure)this.lstTotalPressure.Items[nIndex];
-                        if (ctrl.Type == (int)cuOptions.cuOptions.TPGauge.CTR_NOT_SENSING)
+                        if (ctrl.Type == (int)cuOptions.cuOptions.TPGauges.TPGAUGE_NONE)
                         {
                             this.lstTotalPressure.SelectedIndex = nIndex;
                             TotalPressure tpSelected = (TotalPressure)this.lstTotalPressure.SelectedItem;
@@ -1439,8 +1439,8 @@ namespace HardwareSetup
             GaugeProperties gaugeProps = new GaugeProperties();
             gaugeProps.Closed += new EventHandler(gaugeProps_Closed);
 
-            gaugeProps.HasTurbo = m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_RVC)) == 0
-                || m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_SPARE)) == 0;
+            gaugeProps.HasTurbo = m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_RVC)) == 0
+                || m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_CIRRUS)) == 0;
             gaugeProps.TotalPressureValues = m_TotalPressure[0];
             gaugeProps.AnalogInputValues = m_TotalPressure[0].AnalogSettings;
             gaugeProps.Bind();
@@ -1558,9 +1558,9 @@ namespace HardwareSetup
             int numSensors = this.m_Sources[srcIndex].Detectors.Count;
             for (int i = 0; i < numSensors; i++)
             {
-                this.m_Sources[srcIndex].Detectors[i].factorfil1 = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, this.cmbSourceConfig.SelectedIndex) * m_cuOpts.GetDetectorGain(i);
-                this.m_Sources[srcIndex].Detectors[i].factorfil2 = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, this.cmbSourceConfig.SelectedIndex) * m_cuOpts.GetDetectorGain(i);
-                this.m_Sources[srcIndex].Detectors[i].defaultsensitivity = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, this.cmbSourceConfig.SelectedIndex) * m_cuOpts.GetDetectorGain(i);
+                this.m_Sources[srcIndex].Detectors[i].factorfil1 = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, srcIndex) * m_cuOpts.GetDetectorGain(i);
+                this.m_Sources[srcIndex].Detectors[i].factorfil2 = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, srcIndex) * m_cuOpts.GetDetectorGain(i);
+                this.m_Sources[srcIndex].Detectors[i].defaultsensitivity = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, srcIndex) * m_cuOpts.GetDetectorGain(i);
                 this.m_Sources[srcIndex].Detectors[i].voltagefil1 = m_cuOpts.GetDetectorVoltage(i);
                 this.m_Sources[srcIndex].Detectors[i].voltagefil2 = m_cuOpts.GetDetectorVoltage(i);
             }
@@ -1630,7 +1630,7 @@ namespace HardwareSetup
         {
             String configTemplate = "";
 
-            if (m_MasterConfig[0].ProductID == Convert.ToInt16(cuOptions.cuOptions.ProductIDText[(int)cuOptions.cuOptions.Product.PRODUCT_eVision]))
+            if (m_MasterConfig[0].ProductID == Convert.ToInt16(cuOptions.cuOptions.ProductIDText[(int)cuOptions.cuOptions.Product.EVISION]))
                 configTemplate = "Config_e-Vision2.xml";
             else
             {
@@ -1640,14 +1640,14 @@ namespace HardwareSetup
                     case (int)cuOptions.cuOptions.Sensor.SENSOR_800_OPEN_IS:
                         configTemplate = "Config_MV2_Experimental.xml";
                         break;
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_HPQ3_OPEN_IS:
+                    case (int)cuOptions.cuOptions.Sensor.SENSOR_HPQ:
                     case (int)cuOptions.cuOptions.Sensor.SENSOR_HPQ300_OPEN_IS:
                         configTemplate = "Config_HPQ3.xml";
                         break;
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_100_CLOSED_IS:
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_RGA200_50M_EXTB:
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_RGA400_100M_EXTB:
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_RGA200_CLOSED_IS:
+                    case (int)cuOptions.cuOptions.Sensor.SENSOR_STDCIS:
+                    case (int)cuOptions.cuOptions.Sensor.SENSOR_MINILAB_STDCIS:
+                    case (int)cuOptions.cuOptions.Sensor.SENSOR_MINILAB_HRCIS:
+                    case (int)cuOptions.cuOptions.Sensor.SENSOR_HRCIS:
                         configTemplate = "Config_MV2_CIS.xml";
                         break;
                     default:
@@ -1667,7 +1667,7 @@ namespace HardwareSetup
 
         private void DigitalIOTab_GotFocus(object sender, RoutedEventArgs e)
         {
-            if (m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_RVC)) == 0)
+            if (m_MasterConfig[0].AuxIOUse.CompareTo(Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_RVC)) == 0)
             {
                 this.grpDigSettings.Visibility = Visibility.Collapsed;
                 this.grpDigSummary.Visibility = Visibility.Collapsed;
@@ -1692,9 +1692,9 @@ namespace HardwareSetup
                 this.chkRVCAttached.Visibility = Visibility.Visible;
 
                 int usage = Convert.ToInt16(m_MasterConfig[0].AuxIOUse);
-                this.chkRVCAttached.IsChecked = (usage == (int)cuOptions.cuOptions.AuxIOUse.AUXIO_RVC);
+                this.chkRVCAttached.IsChecked = (usage == (int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_RVC);
             }
-            else if (m_MasterConfig[0].CUU == (int)cuOptions.cuOptions.CUUse.CONTROLUNIT_SENSING)
+            else if (m_MasterConfig[0].CUU == (int)cuOptions.cuOptions.CUUse.CUUSE_ATMOSMINILAB)
             {
                 this.cmboHardware.Visibility = Visibility.Visible;
                 this.tbRVCAttached.Visibility = Visibility.Collapsed;
@@ -1838,15 +1838,15 @@ namespace HardwareSetup
 
         private void UpdateAuxIOUsage()
         {
-            if (m_MasterConfig[0].CUU == (int)cuOptions.cuOptions.CUUse.CONTROLUNIT_SENSING)
+            if (m_MasterConfig[0].CUU == (int)cuOptions.cuOptions.CUUse.CUUSE_ATMOSMINILAB)
             {
-                m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_SPARE);
+                m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_CIRRUS);
                 m_MasterConfig[0].ExtHardwareStr = cuOptions.cuOptions.AuxIOUseText[2];
 
             }
             else
             {
-                m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_NOT_FITTED);
+                m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_NONE);
                 m_MasterConfig[0].ExtHardwareStr = cuOptions.cuOptions.AuxIOUseText[0];
             }
             m_MasterConfig[0].AuxIOUseVar = Convert.ToString((int)cuOptions.cuOptions.AuxIOConfig.CTR_RVC_NOT_FITTED);

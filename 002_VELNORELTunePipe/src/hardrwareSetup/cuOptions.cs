@@ -11,7 +11,14 @@ namespace CYMENEX.cuOptions
             VALVE_2 = 2,
             VALVE_4 = 3,
             VALVE_8 = 4,
-            VALVE_16 = 5
+            VALVE_16 = 5,
+            CTR_RVC_NOT_FITTED = 0,
+            CTR_RVC_AND_TURBO = 2,
+            CTR_CONTROL_HEATER = 3,
+            CTR_CH_NOT_FITTED = 4,
+            CTR_RVC_AND_DUAL_TURBO = 5,
+            CTR_RVC_AND_TRIPLE_TURBO = 6,
+            CTR_TRIPLE_TURBO = 7
         }
 
         public enum AuxIOUse
@@ -20,6 +27,11 @@ namespace CYMENEX.cuOptions
             AUX_IO_USE_RVC = 1,
             AUX_IO_USE_CIRRUS = 2,
             AUX_IO_USE_VSC = 3
+        }
+
+        public enum cuAnalogIn
+        {
+            CUUAI_ACTUAL_TOTAL_PRESSURE = 0
         }
 
         public enum CUUse
@@ -114,6 +126,12 @@ namespace CYMENEX.cuOptions
             HIGH_FREQ = 3
         }
 
+        public enum RF
+        {
+            RF_200_MASSHIGH = 0,
+            RF_400_RGA = 1
+        }
+
         public enum RFID
         {
             RFID_SMARTHEAD,
@@ -141,7 +159,9 @@ namespace CYMENEX.cuOptions
             SENSOR_MINILAB_STDCIS = 6,
             SENSOR_MINILAB_HRCIS = 7,
             SENSOR_PTR = 8,
-            SENSOR_AKTALD = 9
+            SENSOR_AKTALD = 9,
+            SENSOR_800_OPEN_IS = 10,
+            SENSOR_HPQ300_OPEN_IS = 11
         }
 
         public enum TPGauges
