@@ -1,8 +1,4 @@
 using System;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Xml.Linq;
 using CYMENEX.cuOptions;
 
