@@ -12,9 +12,14 @@ namespace MV2.Tests
 
         public InstallTests() { Unit.Reset(); }
 
+        static string Installer5()
+        {
+            return Unit.Package("inst5.mv2", Unit.Inf("INSTALLER", 5), "Program Files/new.txt");
+        }
+
         static void InstallRealtime(int version)
         {
-            Unit.Install("-i " + Unit.Package("inst5.mv2", Unit.Inf("INSTALLER", 5), "Program Files/new.txt"));
+            Unit.Install("-i " + Installer5());
             Unit.Install("-r " + Unit.Realtime("rt" + version + ".mv2", version) + " " + Unit.MasterConfig() + " userTemplate.xml");
         }
 
@@ -51,7 +56,7 @@ namespace MV2.Tests
         [Fact]
         public void InstallerPackageInstallsAndAnOlderOneIsRefused()
         {
-            Unit.Install("-i " + Unit.Package("inst5.mv2", Unit.Inf("INSTALLER", 5), "Program Files/new.txt"));
+            Unit.Install("-i " + Installer5());
             Assert.Equal(new[] { "225", "0", "", "" }, Unit.InstallerLog());
             Assert.Equal("v5_2009_06_30", Unit.Setting("installerversion"));
             Assert.True(File.Exists("/FFSDisk/Program Files/new.txt"));
@@ -181,7 +186,7 @@ namespace MV2.Tests
         public void BusyUnitRefusesAnInstall()
         {
             Unit.Install("-s 96");
-            string output = Unit.Install("-i " + Unit.Package("inst5.mv2", Unit.Inf("INSTALLER", 5), "Program Files/new.txt"));
+            string output = Unit.Install("-i " + Installer5());
             Assert.Contains("The control unit is busy and the action cannot be started.", output);
             Assert.False(File.Exists("/FFSDisk/Program Files/new.txt"));
             Assert.Equal("224", State());
@@ -190,7 +195,7 @@ namespace MV2.Tests
         [Fact]
         public void NewRealtimeInstallNeedsAMasterConfig()
         {
-            Unit.Install("-i " + Unit.Package("inst5.mv2", Unit.Inf("INSTALLER", 5), "Program Files/new.txt"));
+            Unit.Install("-i " + Installer5());
             Unit.Install("-r " + Unit.Realtime("rt12.mv2", 12));
             Assert.Equal(new[] { "224", "18", "No master configuration file was specified.", "" }, Unit.InstallerLog());
             Assert.False(Directory.Exists(V12));
@@ -206,7 +211,7 @@ namespace MV2.Tests
             Unit.Install("-i " + Unit.Package("nodate.mv2", "<package><type value=\"INSTALLER\"/><version value=\"5\"/></package>"));
             Assert.Equal("10", Unit.InstallerLog()[1]);
 
-            Unit.Install("-i " + Unit.Package("inst5.mv2", Unit.Inf("INSTALLER", 5), "Program Files/new.txt"));
+            Unit.Install("-i " + Installer5());
             Unit.Install("-r " + Unit.Realtime("rt12.mv2", 12, 6) + " " + Unit.MasterConfig() + " userTemplate.xml");
             Assert.Equal("13", Unit.InstallerLog()[1]);
         }

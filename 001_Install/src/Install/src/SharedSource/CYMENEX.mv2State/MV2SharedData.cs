@@ -40,16 +40,20 @@ namespace CYMENEX.mv2State {
 			set { Write( INSTALLER_AUTOPKG, BitConverter.GetBytes( value ) ); }
 		}
 
+		// The result, its description and its extra info stand together in the block: one write, one read
 		public static void SetInstallerResult( ushort code, string description, string extraInfo ) {
-			Write( INSTALLER_RESULT, BitConverter.GetBytes( code ) );
-			WriteText( INSTALLER_DESCRIPTION, description );
-			WriteText( INSTALLER_EXTRA_INFO, extraInfo );
+			byte[] data = new byte[ INSTALLER_EXTRA_INFO + TEXT_SIZE - INSTALLER_RESULT ];
+			BitConverter.GetBytes( code ).CopyTo( data, 0 );
+			PutText( data, INSTALLER_DESCRIPTION - INSTALLER_RESULT, description );
+			PutText( data, INSTALLER_EXTRA_INFO - INSTALLER_RESULT, extraInfo );
+			Write( INSTALLER_RESULT, data );
 		}
 
 		public static ushort GetInstallerResult( out string description, out string extraInfo ) {
-			description = ReadText( INSTALLER_DESCRIPTION );
-			extraInfo = ReadText( INSTALLER_EXTRA_INFO );
-			return BitConverter.ToUInt16( Read( INSTALLER_RESULT, 2 ), 0 );
+			byte[] data = Read( INSTALLER_RESULT, INSTALLER_EXTRA_INFO + TEXT_SIZE - INSTALLER_RESULT );
+			description = GetText( data, INSTALLER_DESCRIPTION - INSTALLER_RESULT );
+			extraInfo = GetText( data, INSTALLER_EXTRA_INFO - INSTALLER_RESULT );
+			return BitConverter.ToUInt16( data, 0 );
 		}
 
 		public static StateMapStates State {
@@ -57,14 +61,18 @@ namespace CYMENEX.mv2State {
 			set { SetState( value, "" ); }
 		}
 
+		// The state and its detail stand together in the block: one write, one read
 		public static void SetState( StateMapStates state, string detail ) {
-			Write( STATE, BitConverter.GetBytes( (int) state ) );
-			WriteText( STATE_DETAIL, detail );
+			byte[] data = new byte[ STATE_DETAIL + TEXT_SIZE - STATE ];
+			BitConverter.GetBytes( (int) state ).CopyTo( data, 0 );
+			PutText( data, STATE_DETAIL - STATE, detail );
+			Write( STATE, data );
 		}
 
 		public static StateMapStates GetState( out string detail ) {
-			detail = ReadText( STATE_DETAIL );
-			return (StateMapStates) BitConverter.ToInt32( Read( STATE, 4 ), 0 );
+			byte[] data = Read( STATE, STATE_DETAIL + TEXT_SIZE - STATE );
+			detail = GetText( data, STATE_DETAIL - STATE );
+			return (StateMapStates) BitConverter.ToInt32( data, 0 );
 		}
 
 		// Written by the unit's realtime program
@@ -104,15 +112,13 @@ namespace CYMENEX.mv2State {
 			return values;
 		}
 
-		private static string ReadText( int offset ) {
-			return Encoding.Unicode.GetString( Read( offset, TEXT_SIZE ) ).TrimEnd( '\0' );
+		private static string GetText( byte[] data, int index ) {
+			return Encoding.Unicode.GetString( data, index, TEXT_SIZE ).TrimEnd( '\0' );
 		}
 
-		private static void WriteText( int offset, string text ) {
-			byte[] data = new byte[ TEXT_SIZE ];
+		private static void PutText( byte[] data, int index, string text ) {
 			byte[] chars = Encoding.Unicode.GetBytes( text );
-			Array.Copy( chars, data, Math.Min( chars.Length, TEXT_SIZE ) );
-			Write( offset, data );
+			Array.Copy( chars, 0, data, index, Math.Min( chars.Length, TEXT_SIZE ) );
 		}
 
 		private static FileStream OpenBlock() {
