@@ -136,6 +136,7 @@ namespace MV2.Tests
         {
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 8 }, Enumerate(i => cuOptions.EnumSensorTypes(i, cuOptions.Product.MICROVISION, cuOptions.CUUse.CUUSE_STANDARDRGA)));
             Assert.Equal(new[] { 9 }, Enumerate(i => cuOptions.EnumSensorTypes(i, cuOptions.Product.HPQ, cuOptions.CUUse.CUUSE_AKTALD)));
+            Assert.All(Enum.GetValues(typeof(cuOptions.Sensor)).Cast<cuOptions.Sensor>(), sensor => Assert.NotEmpty(cuOptions.GetSensorText(sensor)));
             Assert.Equal(new[] { 4, 13, 8, 0 }, Enumerate(i => cuOptions.EnumCUUses(i, cuOptions.Product.HPQ)));
             Assert.Equal(new[] { 0, 2, 3, 4, 5, 6, 7, 8, 9 }, Enumerate(i => cuOptions.EnumTPGauges(i, 0, 0)));
             Assert.Equal(3, cuOptions.GetNumInlets((int)cuOptions.InletSystem.INLETSYSTEM_ATMOS, (int)cuOptions.AuxIOConfig.CTR_CONTROL_HEATER));

@@ -597,6 +597,7 @@ namespace HardwareSetup
         {
             int index = this.cmboFrequency.SelectedIndex;
             m_Delays[0].Accuracys = m_cuOpts.GetAccuracySettings((cuOptions.cuOptions.MainsFrequency)index);
+            m_General[0].MainsFreq = index == (int)cuOptions.cuOptions.MainsFrequency.HZ60 ? 60 : 50;
             this.BindDelays();
         }
 
@@ -1567,7 +1568,7 @@ namespace HardwareSetup
 
             this.cmbSourceConfig.ItemsSource = null;
             this.cmbSourceConfig.ItemsSource = m_Sources;
-            this.cmbSourceConfig.SelectedIndex = 0;
+            this.cmbSourceConfig.SelectedIndex = srcIndex;
             this.stackSourceSettings.DataContext = null;
             this.stackSourceSettings.DataContext = m_Sources[srcIndex];
             if (m_MasterConfig[0].ProductID == 113)
@@ -1584,7 +1585,7 @@ namespace HardwareSetup
 
         private void ResetAllSources()
         {
-            int numSrcs = m_cuOpts.GetNumSourceConfigs(m_MasterConfig[0].SensorID);
+            int numSrcs = m_cuOpts.GetNumSourceConfigs(m_MasterConfig[0].ProductID);
             for (int index = 0; index < numSrcs; index++)
             {
                 ResetSource(index);
@@ -1637,11 +1638,10 @@ namespace HardwareSetup
                 switch (m_MasterConfig[0].SensorID)
                 {
                     case (int)cuOptions.cuOptions.Sensor.SENSOR_EXPERIMENTAL:
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_800_OPEN_IS:
                         configTemplate = "Config_MV2_Experimental.xml";
                         break;
                     case (int)cuOptions.cuOptions.Sensor.SENSOR_HPQ:
-                    case (int)cuOptions.cuOptions.Sensor.SENSOR_HPQ300_OPEN_IS:
+                    case (int)cuOptions.cuOptions.Sensor.SENSOR_AKTALD:
                         configTemplate = "Config_HPQ3.xml";
                         break;
                     case (int)cuOptions.cuOptions.Sensor.SENSOR_STDCIS:

@@ -31,7 +31,7 @@ namespace CYMENEX.cuOptions
 
         public enum cuAnalogIn
         {
-            CUUAI_ACTUAL_TOTAL_PRESSURE = 0
+            CUUAI_ACTUAL_TOTAL_PRESSURE = 4
         }
 
         public enum CUUse
@@ -159,9 +159,7 @@ namespace CYMENEX.cuOptions
             SENSOR_MINILAB_STDCIS = 6,
             SENSOR_MINILAB_HRCIS = 7,
             SENSOR_PTR = 8,
-            SENSOR_AKTALD = 9,
-            SENSOR_800_OPEN_IS = 10,
-            SENSOR_HPQ300_OPEN_IS = 11
+            SENSOR_AKTALD = 9
         }
 
         public enum TPGauges

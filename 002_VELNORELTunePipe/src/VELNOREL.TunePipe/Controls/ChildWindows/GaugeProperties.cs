@@ -54,6 +54,7 @@ namespace HardwareSetup
             this.LayoutRoot.DataContext = m_AnalogInputs;
             this.cmboCtrlMeth.DataContext = m_TotalPress;
             this.txtCalFactor.DataContext = m_TotalPress;
+            this.chkLog.IsChecked = m_AnalogInputs.Log != 0;
         }
 
         #endregion
@@ -61,6 +62,7 @@ namespace HardwareSetup
         #region Event Handling
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            m_AnalogInputs.Log = this.chkLog.IsChecked == true ? 1 : 0;
             this.DialogResult = true;
         }
 
