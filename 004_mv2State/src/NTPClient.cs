@@ -196,9 +196,9 @@ namespace CYMENEX.NTP
               string report = String.Format("SetSystemTime failed: {0:X8}", err);
               Console.WriteLine(report);
             }
-          }
 
-          _gotTime = true;
+            _gotTime = true;
+          }
         }
       }
       catch (ThreadAbortException)

@@ -35,8 +35,25 @@ namespace MV2.Tests
             }
         }
 
-        // Answers each 48-byte request with the transmit time 'time', in seconds since 1900
-        static void Answer(UdpClient server, DateTime time)
+        [Fact]
+        public void AsksAgainWhenTheReplyHoldsNoTime()
+        {
+            using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
+                new Thread(() => Answer(server, new DateTime(2020, 2, 29, 12, 34, 56), 1)) { IsBackground = true }.Start();
+                Unit.Settings("<rootpath value=\"\\FFSDisk\\Firmware\\v12\"/><timesynch value=\"2\"/><timeserver value=\"127.0.0.1\"/><timeserverport value=\"" + port + "\"/>");
+
+                string output = Unit.Run("NTPDateTime.exe", "");
+                Assert.Contains("Error obtaining the date and time", output);
+                Assert.Contains("Request timed out", output);
+                Assert.Contains("SetSystemTime: 2020-02-29 12:34:56", output);
+                Assert.Contains("NTP time request failed", File.ReadAllText(Logs + "/StateLog.txt"));
+            }
+        }
+
+        // Answers each 48-byte request with the transmit time 'time', in seconds since 1900; the first 'empty' replies hold no time
+        static void Answer(UdpClient server, DateTime time, int empty = 0)
         {
             byte[] secs = BitConverter.GetBytes((uint)(time - new DateTime(1900, 1, 1)).TotalSeconds);
             try
@@ -47,7 +64,7 @@ namespace MV2.Tests
                     byte[] request = server.Receive(ref client);
                     byte[] reply = new byte[48];
                     reply[0] = 0x1C;
-                    for (int i = 0; i < 4; i++) reply[40 + i] = secs[3 - i];
+                    if (empty-- <= 0) for (int i = 0; i < 4; i++) reply[40 + i] = secs[3 - i];
                     if (request.Length == 48) server.Send(reply, reply.Length, client);
                 }
             }
