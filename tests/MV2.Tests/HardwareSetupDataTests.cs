@@ -97,6 +97,10 @@ namespace MV2.Tests
             Assert.Equal("11111111", digitals.toXMLNode().Element("port").Attribute("outputs").Value);
             Assert.Equal("", digitals.OutputSummary);
             DigitalIO.ReservedIOParams(0, 0, 0);
+
+            var bit = new DigitalBit("PA1", true, true, false, false) { Connected = false };
+            Assert.Equal("None", bit.Mode);
+            Assert.Equal("digioNone.png", bit.ImageName);
         }
 
         [Fact]

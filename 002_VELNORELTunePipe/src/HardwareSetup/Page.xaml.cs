@@ -227,8 +227,13 @@ namespace HardwareSetup
             {
                 XElement total = m_TotalPressure[0].toXMLNode();
                 // Get Existing Node
-                XElement myNode = m_ConfigXMLDoc.Descendants("totalpressure").First();
-                myNode.ReplaceWith(total);
+                if (m_ConfigXMLDoc.Descendants("totalpressure").Count() > 0)
+                {
+                    XElement myNode = m_ConfigXMLDoc.Descendants("totalpressure").First();
+                    myNode.ReplaceWith(total);
+                }
+                else
+                    m_ConfigXMLDoc.Element("controlunit").Add(total);
             }
         }
 
@@ -406,6 +411,10 @@ namespace HardwareSetup
                     clientDoc.DownloadStringCompleted += new DownloadStringCompletedEventHandler(Config_Completed);
                     clientDoc.DownloadStringAsync(m_ConfigURI);
                 }
+            }
+            else
+            {
+                HandleException(e.Error.ToString());
             }
         }
 
@@ -759,7 +768,7 @@ namespace HardwareSetup
                             this.lstTotalPressure.SelectedIndex = nIndex;
                             TotalPressure tpSelected = (TotalPressure)this.lstTotalPressure.SelectedItem;
                             cuOptions.cuOptions.GaugeDefaults defaults = cuOptions.cuOptions.GaugeSettings[tpSelected.Type];
-                            if (m_AnalogIns.Count > (int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE)
+                            if (m_TotalPressure[0].AnalogSettings == null && m_AnalogIns.Count > (int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE)
                             {
                                 m_AnalogIns[(int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE].Type = "pressure";
                                 m_TotalPressure[0].AnalogSettings = m_AnalogIns[(int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE];
@@ -1504,13 +1513,13 @@ namespace HardwareSetup
                 if (m_TotalPressure[0].AnalogSettings != null)
                 {
                     m_TotalPressure[0].AnalogSettings.Type = "none";
-                    m_AnalogIns.Add(new AnalogInputs((int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE + 1));
+                    m_AnalogIns.Insert((int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE, new AnalogInputs((int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE + 1));
                     m_TotalPressure[0].AnalogSettings = null;
                 }
             }
             else
             {
-                if (m_AnalogIns.Count > (int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE)
+                if (m_TotalPressure[0].AnalogSettings == null && m_AnalogIns.Count > (int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE)
                 {
                     m_AnalogIns[(int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE].Type = "pressure";
                     m_TotalPressure[0].AnalogSettings = m_AnalogIns[(int)cuOptions.cuOptions.cuAnalogIn.CUUAI_ACTUAL_TOTAL_PRESSURE];
@@ -1802,11 +1811,11 @@ namespace HardwareSetup
 
         private void UpdateDigitalsWithIO()
         {
-            int turboOn = (int)this.m_TotalPressure[0].Type;
+            int turboOn = this.m_TotalPressure.Length > 0 ? (int)this.m_TotalPressure[0].Type : 0;
             int nIOUse = Convert.ToInt32(m_MasterConfig[0].AuxIOUse);
             int nIOVariant = Convert.ToInt32(m_MasterConfig[0].AuxIOUseVar);
             DigitalIO.ReservedIOParams(turboOn, nIOUse, nIOVariant);
-            if (m_Digitals != null)
+            if (m_Digitals != null && m_Digitals.Length > 0)
             {
                 m_Digitals[0].RefreshBits();
             }

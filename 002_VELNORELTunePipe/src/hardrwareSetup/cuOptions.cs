@@ -1081,7 +1081,7 @@ namespace CYMENEX.cuOptions
             SetInlet(17, 164, getInletText(164), true, true, 10000f);
             SetInlet(18, 201, getInletText(201), true, true, 100000f);
             SetInlet(19, 202, getInletText(202), true, true, 1e+06f);
-            SetInlet(20, 203, getInletText(203), true, true, 1e+06f);
+            SetInlet(20, 203, getInletText(203), true, true, 1e+07f);
             SetInlet(21, 999, getInletText(999), false, false, 1f);
             SetInlet(22, 998, getInletText(998), true, false, 1f);
 

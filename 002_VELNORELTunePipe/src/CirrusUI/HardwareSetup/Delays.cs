@@ -137,10 +137,7 @@ namespace HardwareSetup
         {
             set
             {
-                if (value != null)
-                {
-                    m_AnalogSettings = new AnalogInputs(value);
-                }
+                m_AnalogSettings = value != null ? new AnalogInputs(value) : null;
             }
             get { return m_AnalogSettings; }
         }

@@ -158,10 +158,7 @@ namespace HardwareSetup
                 if (m_bConnected != value)
                 {
                     m_bConnected = value;
-                    if (m_bConnected)
-                    {
-                        Mode = m_bConnected == true ? (m_bOutput == true ? "Output" : "Input") : "None";
-                    }
+                    Mode = m_bConnected == true ? (m_bOutput == true ? "Output" : "Input") : "None";
                 }
             }
             get { return m_bConnected; }

@@ -172,7 +172,7 @@ namespace HardwareSetup
 
             if (MessageBox.Show("Are you sure you want to reset to defaults ?", "Question", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
-                m_gValues.B1 = -0.15f;
+                m_gValues.B1 = 0.15f;
                 m_gValues.B2 = -0.91f;
                 m_gValues.BP1 = 0.0012f;
                 m_gValues.M1 = -470;
@@ -187,6 +187,7 @@ namespace HardwareSetup
             if (dgFactors.SelectedIndex != -1)
             {
                 btnRemove.IsEnabled = !m_gValues.MassFactors[dgFactors.SelectedIndex].IsPreset;
+                btnEdit.IsEnabled = true;
             }
             else
             {
