@@ -22,9 +22,7 @@ namespace MV2.Tests
         {
             using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             {
-                int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
-                new Thread(() => Answer(server, new DateTime(2020, 2, 29, 12, 34, 56))) { IsBackground = true }.Start();
-                Unit.Settings("<rootpath value=\"\\FFSDisk\\Firmware\\v12\"/><timesynch value=\"2\"/><timeserver value=\"127.0.0.1\"/><timeserverport value=\"" + port + "\"/>");
+                int port = Serve(server, 0);
 
                 string output = Unit.Run("NTPDateTime.exe", "");
                 Assert.Contains("SetSystemTime: 2020-02-29 12:34:56", output);
@@ -40,9 +38,7 @@ namespace MV2.Tests
         {
             using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             {
-                int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
-                new Thread(() => Answer(server, new DateTime(2020, 2, 29, 12, 34, 56), 1)) { IsBackground = true }.Start();
-                Unit.Settings("<rootpath value=\"\\FFSDisk\\Firmware\\v12\"/><timesynch value=\"2\"/><timeserver value=\"127.0.0.1\"/><timeserverport value=\"" + port + "\"/>");
+                Serve(server, 1);
 
                 string output = Unit.Run("NTPDateTime.exe", "");
                 Assert.Contains("Error obtaining the date and time", output);
@@ -52,8 +48,17 @@ namespace MV2.Tests
             }
         }
 
+        // Points System.cfg.xml at 'server', which answers with 2020-02-29 12:34:56 after 'empty' replies that hold no time; returns its port
+        static int Serve(UdpClient server, int empty)
+        {
+            int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
+            new Thread(() => Answer(server, new DateTime(2020, 2, 29, 12, 34, 56), empty)) { IsBackground = true }.Start();
+            Unit.Settings("<rootpath value=\"\\FFSDisk\\Firmware\\v12\"/><timesynch value=\"2\"/><timeserver value=\"127.0.0.1\"/><timeserverport value=\"" + port + "\"/>");
+            return port;
+        }
+
         // Answers each 48-byte request with the transmit time 'time', in seconds since 1900; the first 'empty' replies hold no time
-        static void Answer(UdpClient server, DateTime time, int empty = 0)
+        static void Answer(UdpClient server, DateTime time, int empty)
         {
             byte[] secs = BitConverter.GetBytes((uint)(time - new DateTime(1900, 1, 1)).TotalSeconds);
             try
