@@ -80,7 +80,6 @@ namespace HardwareSetup
                 WebClient client = new WebClient();
                 client.DownloadStringCompleted += new DownloadStringCompletedEventHandler(MasterConfig_Completed);
 
-                String sloc = HtmlPage.Document.DocumentUri.AbsoluteUri;
                 UriBuilder ubuilder = new UriBuilder(HtmlPage.Document.DocumentUri);
 
                 long ticks = DateTime.Now.Ticks;
@@ -119,7 +118,6 @@ namespace HardwareSetup
             UpdateDigitalIO();
             UpdateDelays();
 
-            WebClient client = new WebClient();
             string sFriendlyName = "";
             if (txtFriendlyName.Text.Length > 31)
             {
@@ -160,9 +158,8 @@ namespace HardwareSetup
             string cfgTemplate = CheckUserCfg();
             m_MasterConfig[0].ConfigTemplate = cfgTemplate;
 
-            XElement matrix = m_MasterConfig[0].toXMLNode();
-            m_MasterConfigXMLDoc.ReplaceNodes(matrix);
-            string str3 = m_MasterConfigXMLDoc.ToString();
+            XElement masterConfig = m_MasterConfig[0].toXMLNode();
+            m_MasterConfigXMLDoc.ReplaceNodes(masterConfig);
         }
 
         public void UpdateGeneral()
@@ -368,8 +365,6 @@ namespace HardwareSetup
             {
                 try
                 {
-                    string Result = e.Result;
-
                     m_MasterConfigXMLDoc = XDocument.Parse(e.Result);
                     m_MasterConfig = (from general in m_MasterConfigXMLDoc.Descendants("controlunit")
                                 select new MasterConfigData
@@ -424,8 +419,6 @@ namespace HardwareSetup
             {
                 try
                 {
-                    string Result = e.Result;
-
                     m_ConfigXMLDoc = XDocument.Parse(e.Result);
 
                     RequestGeneral(m_ConfigXMLDoc);
@@ -578,7 +571,7 @@ namespace HardwareSetup
                         txtADCRatio.DataContext = m_General[0];
                     }
 
-                    if (((int)m_General[0].RFConfig == (int)cuOptions.cuOptions.RF.RF_200_MASSHIGH) || ((int)m_General[0].RFConfig == (int)cuOptions.cuOptions.RF.RF_400_RGA))
+                    if ((m_General[0].RFConfig == (int)cuOptions.cuOptions.RF.RF_200_MASSHIGH) || (m_General[0].RFConfig == (int)cuOptions.cuOptions.RF.RF_400_RGA))
                     {
                         cmboFrequency.Visibility = Visibility.Visible;
                         lblFrequency.Visibility = Visibility.Visible;
@@ -725,8 +718,8 @@ namespace HardwareSetup
 
                 if (m_bProductionInit)
                 {
-                    m_MasterConfig[0].InletID = 998;
-                    m_MasterConfig[0].InletStr = m_cuOpts.getInletText(998);
+                    m_MasterConfig[0].InletID = (int)cuOptions.cuOptions.Inlet.INLET_NOT_FITTED;
+                    m_MasterConfig[0].InletStr = m_cuOpts.getInletText((int)cuOptions.cuOptions.Inlet.INLET_NOT_FITTED);
                     this.UpdateAuxIOUsage();
                 }
 
@@ -752,8 +745,8 @@ namespace HardwareSetup
 
             if (m_bProductionInit)
             {
-                m_MasterConfig[0].InletID = 998;
-                m_MasterConfig[0].InletStr = m_cuOpts.getInletText(998);
+                m_MasterConfig[0].InletID = (int)cuOptions.cuOptions.Inlet.INLET_NOT_FITTED;
+                m_MasterConfig[0].InletStr = m_cuOpts.getInletText((int)cuOptions.cuOptions.Inlet.INLET_NOT_FITTED);
                 m_MasterConfig[0].SensorID = 0;
                 m_MasterConfig[0].SensorType = cuOptions.cuOptions.GetSensorText(cuOptions.cuOptions.Sensor.SENSOR_EXPERIMENTAL);
 
@@ -825,29 +818,29 @@ namespace HardwareSetup
 
         private void BindInlets()
         {
-            List<String> invNames = new List<String>();
+            List<String> inletNames = new List<String>();
  
             int index = 0;
-            int invVal;
-            while ((invVal = cuOptions.cuOptions.EnumBaseInlet(index, m_MasterConfig[0].InletID)) != -1)
+            int nBaseInlet;
+            while ((nBaseInlet = cuOptions.cuOptions.EnumBaseInlet(index, m_MasterConfig[0].InletID)) != -1)
             {
-                invNames.Add(m_cuOpts.getInletText(invVal));
+                inletNames.Add(m_cuOpts.getInletText(nBaseInlet));
                 index++;
             }
-            m_Inlets[0].AvailableInlets = new String[invNames.Count];
-            invNames.CopyTo(m_Inlets[0].AvailableInlets);
+            m_Inlets[0].AvailableInlets = new String[inletNames.Count];
+            inletNames.CopyTo(m_Inlets[0].AvailableInlets);
             for (int i = 1; i < m_Inlets.Length; i++)
             {
-                invNames.Clear();
+                inletNames.Clear();
                 int index2 = 0;
-                int nSec;
-                while ((nSec = cuOptions.cuOptions.EnumAdditionalInlets(index2, m_MasterConfig[0].InletID)) != -1)
+                int nAdditionalInlet;
+                while ((nAdditionalInlet = cuOptions.cuOptions.EnumAdditionalInlets(index2, m_MasterConfig[0].InletID)) != -1)
                 {
-                    invNames.Add(m_cuOpts.getInletText(nSec));
+                    inletNames.Add(m_cuOpts.getInletText(nAdditionalInlet));
                     index2++;
                 }
-                m_Inlets[i].AvailableInlets = new String[invNames.Count];
-                invNames.CopyTo(m_Inlets[i].AvailableInlets);
+                m_Inlets[i].AvailableInlets = new String[inletNames.Count];
+                inletNames.CopyTo(m_Inlets[i].AvailableInlets);
             }
             dgInlets.ItemsSource = null;
             dgInlets.ItemsSource = m_Inlets;
@@ -855,15 +848,15 @@ namespace HardwareSetup
 
         private void BindAnalogIO()
         {
-            int product = m_MasterConfig[0].CUU;
+            int cuUse = m_MasterConfig[0].CUU;
             int sensorID = m_MasterConfig[0].SensorID;
-            int numGauges = cuOptions.cuOptions.GetNumTPGauges(product);
+            int numGauges = cuOptions.cuOptions.GetNumTPGauges(cuUse);
             this.lstTotalPressure.Items.Clear();
             if (numGauges > 0)
             {
                 int index = 0;
                 int valid;
-                while ((valid = cuOptions.cuOptions.EnumTPGauges(index, product, sensorID)) >= 0)
+                while ((valid = cuOptions.cuOptions.EnumTPGauges(index, cuUse, sensorID)) >= 0)
                 {
                     this.lstTotalPressure.Items.Add(new TotalPressure(valid, cuOptions.cuOptions.TextTPGauge(valid)));
                     index++;
@@ -1010,7 +1003,7 @@ namespace HardwareSetup
                         Fixed = inlets.Attribute("fixed") == null ? false : (inlets.Attribute("fixed").Value.CompareTo("1") == 0)
                     }).ToArray();
 
-                int nInletSys = (int)m_MasterConfig[0].InletID;
+                int nInletSys = m_MasterConfig[0].InletID;
                 int nAuxIOUse = Convert.ToInt16(m_MasterConfig[0].AuxIOUseVar);
                 int nUseableInlets = cuOptions.cuOptions.GetNumInlets(nInletSys, nAuxIOUse);
 
@@ -1304,8 +1297,7 @@ namespace HardwareSetup
 
                 if (m_Delays[0].Accuracys.Length == 0)
                 {
-                    int mainsIndex = m_General[0].MainsFreq == 50 ? 0 : 1;
-                    m_Delays[0].Accuracys = m_cuOpts.GetAccuracySettings((cuOptions.cuOptions.MainsFrequency)(mainsIndex));
+                    m_Delays[0].Accuracys = m_cuOpts.GetAccuracySettings(m_General[0].MainsFreq == 50 ? cuOptions.cuOptions.MainsFrequency.HZ50 : cuOptions.cuOptions.MainsFrequency.HZ60);
                 }
             }
             catch (Exception exception)
@@ -1565,8 +1557,8 @@ namespace HardwareSetup
             this.m_Sources[srcIndex].PoleBias = 0;
             this.m_Sources[srcIndex].Name = m_cuOpts.GetSourceName(sensorID, srcIndex);
 
-            int numSensors = this.m_Sources[srcIndex].Detectors.Count;
-            for (int i = 0; i < numSensors; i++)
+            int numDetectors = this.m_Sources[srcIndex].Detectors.Count;
+            for (int i = 0; i < numDetectors; i++)
             {
                 this.m_Sources[srcIndex].Detectors[i].factorfil1 = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, srcIndex) * m_cuOpts.GetDetectorGain(i);
                 this.m_Sources[srcIndex].Detectors[i].factorfil2 = m_cuOpts.GetApPa(m_MasterConfig[0].SensorID, srcIndex) * m_cuOpts.GetDetectorGain(i);
@@ -1619,7 +1611,6 @@ namespace HardwareSetup
         {
             if (!CheckFriendlyName())
             {
-                char[] temp = txtFriendlyName.Text.ToCharArray();
                 lblFriendlyNameErr.Text = "Characters [ ] \" ' or @ are not allowed."; 
                 lblFriendlyNameErr.Visibility = Visibility.Visible;
             }
@@ -1753,9 +1744,9 @@ namespace HardwareSetup
         {
             if (m_MasterConfig == null)
                 return;
-            m_MasterConfig[0].AuxIOUse = Convert.ToString(0);
+            m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUXIO_NONE);
             m_MasterConfig[0].ExtHardwareStr = cuOptions.cuOptions.AuxIOUseText[0];
-            m_MasterConfig[0].AuxIOUseVar = Convert.ToString(0);
+            m_MasterConfig[0].AuxIOUseVar = Convert.ToString((int)cuOptions.cuOptions.AuxIOConfig.CTR_RVC_NOT_FITTED);
             m_MasterConfig[0].ExtHardwareExStr = cuOptions.cuOptions.AuxIOConfigText[0];
             UpdateDigitalsWithIO();
         }
@@ -1764,9 +1755,9 @@ namespace HardwareSetup
         {
             if (m_MasterConfig == null)
                 return;
-            m_MasterConfig[0].AuxIOUse = Convert.ToString(1);
+            m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_RVC);
             m_MasterConfig[0].ExtHardwareStr = cuOptions.cuOptions.AuxIOUseText[1];
-            m_MasterConfig[0].AuxIOUseVar = Convert.ToString(0);
+            m_MasterConfig[0].AuxIOUseVar = Convert.ToString((int)cuOptions.cuOptions.AuxIOConfig.CTR_RVC_NOT_FITTED);
             m_MasterConfig[0].ExtHardwareExStr = cuOptions.cuOptions.AuxIOConfigText[0];
             UpdateDigitalsWithIO();
         }
@@ -1776,7 +1767,7 @@ namespace HardwareSetup
             if (m_MasterConfig == null)
                 return;
 
-            m_MasterConfig[0].AuxIOUse = Convert.ToString(2);
+            m_MasterConfig[0].AuxIOUse = Convert.ToString((int)cuOptions.cuOptions.AuxIOUse.AUX_IO_USE_CIRRUS);
             m_MasterConfig[0].ExtHardwareStr = cuOptions.cuOptions.AuxIOUseText[2];
             switch (this.cmboHardware.SelectedIndex)
             {
@@ -1801,7 +1792,7 @@ namespace HardwareSetup
                     m_MasterConfig[0].ExtHardwareExStr = cuOptions.cuOptions.AuxIOConfigText[5];
                     break;
                 default:
-                    m_MasterConfig[0].AuxIOUseVar = Convert.ToString(0);
+                    m_MasterConfig[0].AuxIOUseVar = Convert.ToString((int)cuOptions.cuOptions.AuxIOConfig.CTR_RVC_NOT_FITTED);
                     m_MasterConfig[0].ExtHardwareExStr = cuOptions.cuOptions.AuxIOConfigText[0];
                     break;
             }
@@ -1811,10 +1802,10 @@ namespace HardwareSetup
 
         private void UpdateDigitalsWithIO()
         {
-            int turboOn = this.m_TotalPressure.Length > 0 ? (int)this.m_TotalPressure[0].Type : 0;
+            int gaugeType = this.m_TotalPressure.Length > 0 ? this.m_TotalPressure[0].Type : 0;
             int nIOUse = Convert.ToInt32(m_MasterConfig[0].AuxIOUse);
             int nIOVariant = Convert.ToInt32(m_MasterConfig[0].AuxIOUseVar);
-            DigitalIO.ReservedIOParams(turboOn, nIOUse, nIOVariant);
+            DigitalIO.ReservedIOParams(gaugeType, nIOUse, nIOVariant);
             if (m_Digitals != null && m_Digitals.Length > 0)
             {
                 m_Digitals[0].RefreshBits();
