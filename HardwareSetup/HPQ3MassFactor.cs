@@ -22,7 +22,7 @@ namespace HardwareSetup
             InitializeComponent();
             if (m_nMode == MassFactorModeEnum.Edit)
             {
-                txtMass.IsEnabled = false; ;
+                txtMass.IsEnabled = false;
             }
         }
 

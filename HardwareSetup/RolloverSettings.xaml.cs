@@ -68,7 +68,7 @@ namespace HardwareSetup
 
                 if (iMassIndex == -1)
                 {
-                    m_gValues.MassFactors.Add(new MassFactor((float)frm.Mass, frm.Factor));
+                    m_gValues.MassFactors.Add(new MassFactor(frm.Mass, frm.Factor));
                     m_gValues.MassFactors.Sort();
                     dgFactors.ItemsSource = null;
                     dgFactors.ItemsSource = m_gValues.MassFactors;

@@ -474,7 +474,7 @@ namespace CYMENEX.cuOptions
             new AccuracyDelays(8, 20000, 4750)
         };
 
-        private tInlet[] AllInlets = new tInlet[23];
+        private tInlet[] AllInlets = new tInlet[(int)Inlet.NUM_INLET_TYPES];
         private tDetector[] AllDetectors = new tDetector[4];
         private tSourceSetting[,] AllSourceSettings = new tSourceSetting[NUM_SENSORS, NUM_SOURCE_CONFIGURATIONS];
         private tDetectorSetting[] AllDetectorSettings = new tDetectorSetting[4];
@@ -1018,7 +1018,7 @@ namespace CYMENEX.cuOptions
 
         private void SetInlet(int Index, int ID, string szName, bool bIsFixed, bool bCanCalibrate, float factor)
         {
-            if (Index >= 23)
+            if (Index >= (int)Inlet.NUM_INLET_TYPES)
                 return;
             AllInlets[Index].ID = ID;
             AllInlets[Index].szName = szName;

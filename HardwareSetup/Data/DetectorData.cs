@@ -14,21 +14,21 @@ namespace HardwareSetup
         public XElement toXMLNode()
         {
             XElement detectornode = new XElement("detector");
-            XAttribute _voltagefil1 = new XAttribute("factorfil1", m_fFactorFil1);
-            XAttribute _voltagefil2 = new XAttribute("factorfil2", m_fFactorFil2);
-            XAttribute _corr1 = new XAttribute("voltsfil1", m_fVoltageFil1);
-            XAttribute _corr2 = new XAttribute("voltsfil2", m_fVoltageFil2);
-            XAttribute _cor1 = new XAttribute("defaultsensitivity", m_fdefaultsensitivity);
-            XAttribute _cor2 = new XAttribute("defaultvolts", m_fdefaultvolts);
+            XAttribute _factorfil1 = new XAttribute("factorfil1", m_fFactorFil1);
+            XAttribute _factorfil2 = new XAttribute("factorfil2", m_fFactorFil2);
+            XAttribute _voltsfil1 = new XAttribute("voltsfil1", m_fVoltageFil1);
+            XAttribute _voltsfil2 = new XAttribute("voltsfil2", m_fVoltageFil2);
+            XAttribute _defaultsensitivity = new XAttribute("defaultsensitivity", m_fdefaultsensitivity);
+            XAttribute _defaultvolts = new XAttribute("defaultvolts", m_fdefaultvolts);
             XAttribute _cald1 = new XAttribute("caldatefil1", m_scaldatefil1);
             XAttribute _cald2 = new XAttribute("caldatefil2", m_scaldatefil2);
 
-            detectornode.Add(_voltagefil1);
-            detectornode.Add(_voltagefil2);
-            detectornode.Add(_corr1);
-            detectornode.Add(_corr2);
-            detectornode.Add(_cor1);
-            detectornode.Add(_cor2);
+            detectornode.Add(_factorfil1);
+            detectornode.Add(_factorfil2);
+            detectornode.Add(_voltsfil1);
+            detectornode.Add(_voltsfil2);
+            detectornode.Add(_defaultsensitivity);
+            detectornode.Add(_defaultvolts);
             detectornode.Add(_cald1);
             detectornode.Add(_cald2);
             return detectornode;
