@@ -653,12 +653,12 @@ namespace Install {
 			// Validate the package.inf file
 			PackageValidator.Types pkgType;
 			string pkgDescription;
-			int tempNewVersion;
-			int helpMinReqInstaller;
+			int newVersion;
+			int minVersion;
 			bool isEmergencyFixOnly;
 			DateTime buildDate;
 			string errText;
-			if ( !PackageValidator.Validate( tempFile, ValidateAsType, out pkgType, out pkgDescription, out tempNewVersion, out helpMinReqInstaller, out isEmergencyFixOnly, out buildDate, out errText ) ) {
+			if ( !PackageValidator.Validate( tempFile, ValidateAsType, out pkgType, out pkgDescription, out newVersion, out minVersion, out isEmergencyFixOnly, out buildDate, out errText ) ) {
 				if ( System.IO.File.Exists( tempFile ) ) {
 					System.IO.File.Delete( tempFile );
 				}
@@ -680,40 +680,40 @@ namespace Install {
 				currentHelpVersion = systemSettings.GetValue( "helpversion", "" );
 			}
 			if ( pkgType == PackageValidator.Types.INSTALLER ) {
-				if ( buildDate == DateTime.MinValue || tempNewVersion == 0 ) {
+				if ( buildDate == DateTime.MinValue || newVersion == 0 ) {
 					return SetFailCode( InstallFailCodes.InvalidPackageInfo );
 				}
-				if ( tempNewVersion < GetVersionNumber( currentInstallerVersion ) ) {
+				if ( newVersion < GetVersionNumber( currentInstallerVersion ) ) {
 					return SetFailCode( InstallFailCodes.CannotDowngradeInstaller );
 				}
-				Version = string.Format( "v{0}_{1}_{2:D2}_{3:D2}", tempNewVersion, buildDate.Year, buildDate.Month, buildDate.Day );
+				Version = string.Format( "v{0}_{1}_{2:D2}_{3:D2}", newVersion, buildDate.Year, buildDate.Month, buildDate.Day );
 			}
 			else if ( pkgType == PackageValidator.Types.HELP ) {
-				if ( buildDate == DateTime.MinValue || tempNewVersion == 0 ) {
+				if ( buildDate == DateTime.MinValue || newVersion == 0 ) {
 					return SetFailCode( InstallFailCodes.InvalidPackageInfo );
 				}
 				uint currentHelpVersionNum = GetVersionNumber( currentHelpVersion );
-				if ( tempNewVersion < currentHelpVersionNum ) {
+				if ( newVersion < currentHelpVersionNum ) {
 					return SetFailCode( InstallFailCodes.CannotDowngradeHelp );
 				}
-				if ( helpMinReqInstaller > currentHelpVersionNum && helpMinReqInstaller != 0 && currentHelpVersionNum != 0 ) {
+				if ( minVersion > currentHelpVersionNum && minVersion != 0 && currentHelpVersionNum != 0 ) {
 					return SetFailCode( InstallFailCodes.RequiresPriorHelpUpgrade );
 				}
 				if ( isEmergencyFixOnly ) {
 					Version = "";
 				}
 				else {
-					Version = string.Format( "v{0}_{1}_{2:D2}_{3:D2}", tempNewVersion, buildDate.Year, buildDate.Month, buildDate.Day );
+					Version = string.Format( "v{0}_{1}_{2:D2}_{3:D2}", newVersion, buildDate.Year, buildDate.Month, buildDate.Day );
 				}
 			}
 			else if ( pkgType == PackageValidator.Types.REALTIME ) {
-				if ( buildDate == DateTime.MinValue || tempNewVersion == 0 || pkgDescription == "" || helpMinReqInstaller == 0 ) {
+				if ( buildDate == DateTime.MinValue || newVersion == 0 || pkgDescription == "" || minVersion == 0 ) {
 					return SetFailCode( InstallFailCodes.InvalidPackageInfo );
 				}
-				if ( helpMinReqInstaller > GetVersionNumber( currentInstallerVersion ) ) {
+				if ( minVersion > GetVersionNumber( currentInstallerVersion ) ) {
 					return SetFailCode( InstallFailCodes.RequiresNewerInstaller );
 				}
-				Version = string.Format( "{0}{1}_{2}_{3:D2}_{4:D2}", pkgDescription, tempNewVersion, buildDate.Year, buildDate.Month, buildDate.Day );
+				Version = string.Format( "{0}{1}_{2}_{3:D2}_{4:D2}", pkgDescription, newVersion, buildDate.Year, buildDate.Month, buildDate.Day );
 			}
 			else {
 				return SetFailCode( InstallFailCodes.InvalidPackageType );
@@ -884,11 +884,11 @@ namespace Install {
 						PackageValidator.Types pkgType;
 						string pkgDescription;
 						int helpVersionNum;
-						int helpMinReqInstaller;
+						int minVersion;
 						bool isEmergencyFixOnly;
 						DateTime buildDate;
 						string errText;
-						if ( PackageValidator.Validate( infPath, PackageValidator.Types.HELP, out pkgType, out pkgDescription, out helpVersionNum, out helpMinReqInstaller, out isEmergencyFixOnly, out buildDate, out errText ) &&
+						if ( PackageValidator.Validate( infPath, PackageValidator.Types.HELP, out pkgType, out pkgDescription, out helpVersionNum, out minVersion, out isEmergencyFixOnly, out buildDate, out errText ) &&
 							 helpVersionNum > 0 && buildDate != DateTime.MinValue && !isEmergencyFixOnly ) {
 							SystemSettings systemSettings = new SystemSettings( SYSTEM_SETTINGS_PATH );
 							if ( systemSettings.Open() ) {
