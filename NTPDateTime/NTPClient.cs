@@ -101,19 +101,15 @@ namespace CYMENEX.NTP
 
     public static void ConnectAndSend()
     {
-      Byte[] sendBytes;
-
       Byte[] ntpRequest = new Byte[48];
       ntpRequest[0] = 0x1B;
-
-      sendBytes = ntpRequest;
 
       if (_client != null)
       {
         if (_endpoint != null)
         {
           _client.Connect(_endpoint);
-          _client.Send(sendBytes, sendBytes.Length);
+          _client.Send(ntpRequest, ntpRequest.Length);
         }
       }
     }
@@ -158,7 +154,7 @@ namespace CYMENEX.NTP
             serverReplyTime[2] = serverReply[41];
             serverReplyTime[3] = serverReply[40];
             uint secs = BitConverter.ToUInt32(serverReplyTime, 0);
-            dt = dt.AddSeconds((double)secs);
+            dt = dt.AddSeconds(secs);
 
             Console.WriteLine(
               "  {0} {1}",
@@ -184,7 +180,7 @@ namespace CYMENEX.NTP
             systemTime.Hour = (ushort)dt.Hour;
             systemTime.Minute = (ushort)dt.Minute;
             systemTime.Second = (ushort)dt.Second;
-            systemTime.DayOfWeek = (ushort)(int)dt.DayOfWeek;
+            systemTime.DayOfWeek = (ushort)dt.DayOfWeek;
             systemTime.Millisecond = (ushort)dt.Millisecond;
 
             Console.WriteLine("Attempting to set system time");
@@ -223,21 +219,21 @@ namespace CYMENEX.NTP
       SystemSettings sysSet = new SystemSettings(_systemSettings);
       if (sysSet.Open())
       {
-        uint temp = Convert.ToUInt32(sysSet.GetValue("timesynch", "1"));
-        if (temp == (uint)NTPMode.LOCAL)
+        uint timesynch = Convert.ToUInt32(sysSet.GetValue("timesynch", "1"));
+        if (timesynch == (uint)NTPMode.LOCAL)
         {
           localServerIP = IPAddress.Parse(sysSet.GetValue("timeserver", "0.0.0.0"));
           IPPort = Convert.ToInt32(sysSet.GetValue("timeserverport", "10123"));
           if (localServerIP.ToString().CompareTo("0.0.0.0") == 0)
           {
-            temp = (uint)NTPMode.NONE;
+            timesynch = (uint)NTPMode.NONE;
           }
         }
-        if (temp > (uint)NTPMode.LOCAL)
+        if (timesynch > (uint)NTPMode.LOCAL)
         {
-          temp = (uint)NTPMode.NONE;
+          timesynch = (uint)NTPMode.NONE;
         }
-        mode = (NTPMode)temp;
+        mode = (NTPMode)timesynch;
       }
 
       return mode;

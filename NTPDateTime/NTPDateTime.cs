@@ -21,7 +21,7 @@ namespace NTPDateTime
 
     static void Main(string[] args)
     {
-      string temp;
+      string message;
 
       Console.WriteLine("Attempting to acquire system time");
       if (System.IO.Directory.Exists("\\SDCard"))
@@ -80,16 +80,16 @@ namespace NTPDateTime
       {
         NTPClient.ConnectAndSend();
 
-        temp = "";
+        message = "";
         if (_rootPath.Length > 0 && NTPClient.EndPoint != null)
         {
-          temp = String.Format(
+          message = String.Format(
             "Acquiring time from {0}:{1}", 
             NTPClient.EndPoint.Address.ToString(),
             NTPClient.EndPoint.Port.ToString()
             );
 
-          StateLog.WriteToLog(_rootPath, temp);
+          StateLog.WriteToLog(_rootPath, message);
         }
 
         timeout = 5;
