@@ -101,12 +101,10 @@ namespace MemView
             lblDigIOB.Text = digIO[1].ToString();
             // analog input
             float[] vIn = MV2SharedData.AnalogInputs;
-            float vInVal = vIn[cboAnalogInput.SelectedIndex];
-            lblAnalogInput.Text = FloatText(vInVal);
+            lblAnalogInput.Text = FloatText(vIn[cboAnalogInput.SelectedIndex]);
             // analog output
             float[] vOut = MV2SharedData.AnalogOutputs;
-            vInVal = vOut[cboAnalogOutput.SelectedIndex];
-            lblAnalogOutput.Text = FloatText(vInVal);
+            lblAnalogOutput.Text = FloatText(vOut[cboAnalogOutput.SelectedIndex]);
             // external hardware
             lblExtHardware.Text = MV2SharedData.ExternalHardware.ToString();
             // progress
