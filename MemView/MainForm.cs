@@ -494,6 +494,7 @@ namespace MemView
             // 
             // cboAnalogInput
             // 
+            this.cboAnalogInput.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboAnalogInput.Items.Add("AI 0");
             this.cboAnalogInput.Items.Add("AI 1");
             this.cboAnalogInput.Items.Add("AI 2");
@@ -532,6 +533,7 @@ namespace MemView
             // 
             // cboAnalogOutput
             // 
+            this.cboAnalogOutput.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboAnalogOutput.Items.Add("AO 0");
             this.cboAnalogOutput.Items.Add("AO 1");
             this.cboAnalogOutput.Location = new System.Drawing.Point(239, 152);
