@@ -48,6 +48,7 @@ namespace Install {
 				case InstallFailCodes.XMLError: return ( "Error parsing XML document." );
 				case InstallFailCodes.CannotDowngradeHelp: return ( "The help package in the control unit is newer than the package you are trying to apply.  Help cannot be downgraded." );
 				case InstallFailCodes.RequiresPriorHelpUpgrade: return ( "The help package can only be applied to a later version of help in the control unit. Ensure that all prior upgrades have been applied" );
+				case InstallFailCodes.UpgradeFail: return ( "Failed to run upgrade.exe." );
 			}
 
 			return ( "Unknown reason" );
@@ -553,7 +554,8 @@ namespace Install {
 							}
 						}
 					}
-					catch ( System.Exception ) {
+					catch ( System.Exception e ) {
+						bRet = SetFailCode( InstallFailCodes.UpgradeFail, e.Message );
 					}
 
 				}
@@ -820,7 +822,7 @@ namespace Install {
 					srcPath = existingFiles[ 0 ];
 				}
 			}
-			if ( srcPath == "" ) {
+			if ( srcPath == "" && System.IO.Directory.Exists( "\\SDCard\\Temp\\" ) ) {
 				string[] sdcardFiles = System.IO.Directory.GetFiles( "\\SDCard\\Temp\\", searchString );
 				if ( sdcardFiles.Length > 0 ) {
 					srcPath = sdcardFiles[ 0 ];

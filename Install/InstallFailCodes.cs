@@ -33,5 +33,6 @@ namespace Install
         XMLError = 29,
         CannotDowngradeHelp = 30,
         RequiresPriorHelpUpgrade = 31,
+        UpgradeFail = 32,
     }
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using CYMENEX.mv2State;
 using Microsoft.Win32;
 using Xunit;
@@ -134,6 +135,28 @@ namespace MV2.Tests
 
             Unit.Install("-v v11_2009_06_30");
             Assert.Equal(new[] { "224", "4", "Failed to register the downgrade package.", "" }, Unit.InstallerLog());
+        }
+
+        [Fact]
+        public void RevertOnTheSDCardWithoutItsTempFolder()
+        {
+            Directory.CreateDirectory("/SDCard");
+            InstallRealtime(12);
+            Unit.Install("-r " + Unit.Realtime("rt13.mv2", 13));
+            Directory.Delete("/SDCard/Temp", true);
+
+            Unit.Install("-v v12_2009_06_30");
+            Assert.Equal(new[] { "225", "0", "", "" }, Unit.InstallerLog());
+            Assert.Contains("<packageversion value=\"v12_2009_06_30\" />", File.ReadAllText("/SDCard/Firmware/System.cfg.xml"));
+        }
+
+        [Fact]
+        public void UpgradeToolThatCannotStartFailsTheInstall()
+        {
+            InstallRealtime(12);
+            Unit.Install("-r " + Unit.Package("rt13.mv2", Unit.Inf("REALTIME", 13, "<description value=\"v\"/><minversion value=\"3\"/>"),
+                "Program Files/Upgrade.exe", "webroot/Config/userTemplate.xml", "webroot/Logs/"));
+            Assert.Equal(new[] { "224", "32", "Failed to run upgrade.exe." }, Unit.InstallerLog().Take(3));
         }
 
         [Fact]
