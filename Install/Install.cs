@@ -253,7 +253,9 @@ namespace Install {
 					// Save the new package name and path to settings
 					systemSettings.SetValue( "rootpath", packagePath );
 					systemSettings.SetValue( "packageversion", packageName );
-					systemSettings.Save();
+					if ( !systemSettings.Save() ) {
+						return SetFailCode( InstallFailCodes.SetPackageFail );
+					}
 
 					if ( bIsCurrentRepair ) {
 						wwwPubKey.SetValue( "", @"\Windows\www\wwwpub", RegistryValueKind.String );
@@ -396,8 +398,7 @@ namespace Install {
 			SystemSettings systemSettings = new SystemSettings( SYSTEM_SETTINGS_PATH );
 			if ( systemSettings.Open() ) {
 				systemSettings.SetValue( "installerversion", newVersion );
-				systemSettings.Save();
-				return true;
+				return systemSettings.Save() || SetFailCode( InstallFailCodes.RegisterInstallerFail );
 			}
 			return SetFailCode( InstallFailCodes.RegisterInstallerFail );
 		}
@@ -595,8 +596,7 @@ namespace Install {
 			SystemSettings systemSettings = new SystemSettings( SYSTEM_SETTINGS_PATH );
 			if ( systemSettings.Open() ) {
 				systemSettings.SetValue( "helpversion", newVersion );
-				systemSettings.Save();
-				return true;
+				return systemSettings.Save() || SetFailCode( InstallFailCodes.RegisterInstallerFail );
 			}
 
 			return SetFailCode( InstallFailCodes.RegisterInstallerFail );

@@ -163,6 +163,7 @@ namespace CYMENEX.NTP
           }
           catch (Exception)
           {
+            Thread.Sleep(1000);
           }
 
           if (dt.Year < 2008)

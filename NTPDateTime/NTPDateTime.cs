@@ -99,7 +99,7 @@ namespace NTPDateTime
           Thread.Sleep(1000);
         }
 
-        if (timeout == 0)
+        if (!NTPClient.GotTime)
         {
           Console.WriteLine("Request timed out");
           StateLog.WriteToLog(_rootPath, "NTP time request failed");

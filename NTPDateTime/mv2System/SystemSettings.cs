@@ -36,20 +36,22 @@ namespace CYMENEX.mv2System
       return true;
     }
 
-    public void Save()
+    public bool Save()
     {
       if (!_dirty)
       {
-        return;
+        return true;
       }
 
       try
       {
         _xmlDoc.Save(_path);
         _dirty = false;
+        return true;
       }
       catch (Exception)
       {
+        return false;
       }
     }
 

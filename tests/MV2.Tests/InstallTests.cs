@@ -65,6 +65,12 @@ namespace MV2.Tests
             Unit.Install("-i " + Unit.Package("inst4.mv2", Unit.Inf("INSTALLER", 4), "Program Files/old.txt"));
             Assert.Equal(new[] { "224", "12", "The installer package is older than the existing installer.", "" }, Unit.InstallerLog());
             Assert.Equal("v5_2009_06_30", Unit.Setting("installerversion"));
+
+            // Settings that cannot be saved
+            File.Delete(Unit.Firmware + "/System.cfg.xml");
+            Directory.CreateDirectory(Unit.Firmware + "/System.cfg.xml");
+            Unit.Install("-i " + Unit.Package("inst6.mv2", Unit.Inf("INSTALLER", 6), "Program Files/new.txt"));
+            Assert.Equal(new[] { "224", "17", "Failed to register the new installer package.", "" }, Unit.InstallerLog());
         }
 
         [Fact]
