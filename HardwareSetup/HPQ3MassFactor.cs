@@ -28,6 +28,11 @@ namespace HardwareSetup
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            float value;
+            if (!float.TryParse(txtMass.Text, out value) || !float.TryParse(txtFactor.Text, out value))
+            {
+                return;
+            }
             this.DialogResult = true;
         }
 
@@ -109,7 +114,7 @@ namespace HardwareSetup
                 SetState(txtMass, "Please Enter a valid number", "Invalid");
                 return;
             }
-            m_nMass = (int)(value + 0.5f);
+            m_nMass = (int)Math.Floor(value + 0.5f);
             SetState(txtMass, "", "Valid");
         }
     }

@@ -370,13 +370,13 @@ namespace HardwareSetup
                                 select new MasterConfigData
                                 {
                                     ProductID = general.Element("productid") != null ? Convert.ToInt32(general.Element("productid").Attribute("value").Value) : 0,
-                                    ProductIDStr = general.Element("productid").Attribute("text").Value,
+                                    ProductIDStr = general.Element("productid") != null ? general.Element("productid").Attribute("text").Value : "",
                                     CUU = general.Element("controlunituse") != null ? Convert.ToInt32(general.Element("controlunituse").Attribute("value").Value) : 0,
-                                    CUUStr = general.Element("controlunituse").Attribute("text").Value,
+                                    CUUStr = general.Element("controlunituse") != null ? general.Element("controlunituse").Attribute("text").Value : "",
                                     SensorID = Convert.ToInt32(general.Element("sensorid").Attribute("value").Value),
                                     SensorType = general.Element("sensorid").Attribute("text").Value,
                                     InletID = general.Element("inletsystemid") != null ? Convert.ToInt32(general.Element("inletsystemid").Attribute("value").Value) : 0,
-                                    InletStr = general.Element("inletsystemid").Attribute("text").Value,
+                                    InletStr = general.Element("inletsystemid") != null ? general.Element("inletsystemid").Attribute("text").Value : "",
                                     DetectorType = general.Element("detectortype").Attribute("value").Value,
                                     DetectorTypeStr = general.Element("detectortype").Attribute("text").Value,
                                     AuxIOUse = general.Element("auxiouse").Attribute("value").Value,

@@ -81,7 +81,7 @@ namespace HardwareSetup
 
                         frmEdit.Closed += new EventHandler(dlgEdit_Closed);
                         frmEdit.Mode = MassFactorModeEnum.Edit;
-                        frmEdit.Mass = (int)(m_gValues.MassFactors[iMassIndex].Mass + 0.5f);
+                        frmEdit.Mass = (int)Math.Floor(m_gValues.MassFactors[iMassIndex].Mass + 0.5f);
                         frmEdit.Factor = m_gValues.MassFactors[iMassIndex].Factor;
                         frmEdit.Show();
                     }
@@ -121,7 +121,7 @@ namespace HardwareSetup
             if (dgFactors.SelectedIndex != -1)
             {
                 btnEdit.IsEnabled = true;
-                frm.Mass = (int)(m_gValues.MassFactors[dgFactors.SelectedIndex].Mass + 0.5f);
+                frm.Mass = (int)Math.Floor(m_gValues.MassFactors[dgFactors.SelectedIndex].Mass + 0.5f);
                 frm.Factor = m_gValues.MassFactors[dgFactors.SelectedIndex].Factor;
                 frm.Show();
             }

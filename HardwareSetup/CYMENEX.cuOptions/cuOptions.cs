@@ -1281,7 +1281,7 @@ namespace CYMENEX.cuOptions
         {
             if (prodID == 114)
                 return 1;
-            return 6;
+            return 4;
         }
 
         public float GetDetectorGain(int DetectorID)

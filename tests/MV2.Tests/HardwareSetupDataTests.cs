@@ -145,6 +145,7 @@ namespace MV2.Tests
             Assert.Equal(new[] { 0, 2, 3, 4, 5, 6, 7, 8, 9 }, Enumerate(i => cuOptions.EnumTPGauges(i, 0, 0)));
             Assert.Equal(3, cuOptions.GetNumInlets((int)cuOptions.InletSystem.INLETSYSTEM_ATMOS, (int)cuOptions.AuxIOConfig.CTR_CONTROL_HEATER));
             Assert.Equal("Cirrus Benchtop System with 2 valve inlet", cuOptions.TextAuxIOUse(2, 2, 4));
+            Assert.Equal(4, new cuOptions().GetNumDetectors(104));
         }
 
         static int[] Enumerate(Func<int, int> enumerate)
