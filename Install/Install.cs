@@ -390,7 +390,8 @@ namespace Install {
 				try {
 					Process.Start( upgradePath, "" );
 				}
-				catch ( System.Exception ) {
+				catch ( System.Exception e ) {
+					return SetFailCode( InstallFailCodes.UpgradeFail, e.Message );
 				}
 			}
 

@@ -163,6 +163,10 @@ namespace MV2.Tests
             Unit.Install("-r " + Unit.Package("rt13.mv2", Unit.Inf("REALTIME", 13, "<description value=\"v\"/><minversion value=\"3\"/>"),
                 "Program Files/Upgrade.exe", "webroot/Config/userTemplate.xml", "webroot/Logs/"));
             Assert.Equal(new[] { "224", "32", "Failed to run upgrade.exe." }, Unit.InstallerLog().Take(3));
+
+            Unit.Install("-i " + Unit.Package("inst6.mv2", Unit.Inf("INSTALLER", 6), "Program Files/Upgrade.exe"));
+            Assert.Equal(new[] { "224", "32", "Failed to run upgrade.exe." }, Unit.InstallerLog().Take(3));
+            Assert.Equal("v5_2009_06_30", Unit.Setting("installerversion"));
         }
 
         [Fact]
